@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SIXUN.KZ.Middleware;
+using JALVINO.KZ.Middleware;
 
 namespace ServiceManager.UI.UControl
 {

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace ServiceManager.UI.UControl
+{
+    public class UButton : Button
+    {
+    }
+}
