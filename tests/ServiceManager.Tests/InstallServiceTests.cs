@@ -29,7 +29,6 @@ namespace ServiceManager.Tests
         {
             Ui.Reset();
             string port = Config.ServerPort;
-            Config.SaveConfig(string.Empty, string.Empty);
             using (FrmMain main = Ui.OpenMain())
             {
                 Assert.Equal("未安装服务", Ui.Text(main, "lblMsg"));
