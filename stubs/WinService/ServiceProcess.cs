@@ -17,7 +17,7 @@ namespace System.ServiceProcess
 
         public ServiceControllerStatus Status
         {
-            get { return ServiceTable.IsRunning(ServiceName) ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped; }
+            get { return ServiceTable.IsRunning(ServiceTable.Find(ServiceName)) ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped; }
         }
 
         public static ServiceController[] GetServices()

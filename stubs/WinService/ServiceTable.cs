@@ -41,9 +41,8 @@ namespace WinService
             return Read().FirstOrDefault(row => row[0] == name);
         }
 
-        public static bool IsRunning(string name)
+        public static bool IsRunning(string[] row)
         {
-            string[] row = Find(name);
             if (row == null || row[2].Length == 0)
             {
                 return false;
@@ -72,7 +71,7 @@ namespace WinService
         public static void Start(string name)
         {
             string[] row = Find(name);
-            if (row == null || IsRunning(name))
+            if (row == null || IsRunning(row))
             {
                 return;
             }
@@ -90,7 +89,7 @@ namespace WinService
             {
                 return;
             }
-            if (IsRunning(name))
+            if (IsRunning(row))
             {
                 Process.GetProcessById(int.Parse(row[2])).Kill();
             }
