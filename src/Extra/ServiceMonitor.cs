@@ -17,6 +17,11 @@ namespace ServiceManager.Extra
 
         private static List<TaskInfo> _listInfo = new List<TaskInfo>();
 
+        /// <summary>
+        /// Guards _listInfo, which the poller replaces, so readers and the poller share one lock.
+        /// </summary>
+        private static readonly object _listLock = new object();
+
         private static DataContext _context = null;
 
         #endregion
@@ -60,15 +65,18 @@ namespace ServiceManager.Extra
                 {
                     DetectConnection(cmdResult.ConnectionStatus);
                 }
-                if (cmdResult.CmdStatus)
+                lock (_listLock)
                 {
-                    _listInfo = cmdResult.TaskInfoList;
-                }
-                else
-                {
-                    // If the command fails, the cache is emptied so callers see no running tasks
-                    // rather than stale ones.
-                    _listInfo.Clear();
+                    if (cmdResult.CmdStatus)
+                    {
+                        _listInfo = cmdResult.TaskInfoList;
+                    }
+                    else
+                    {
+                        // If the command fails, the cache is emptied so callers see no running tasks
+                        // rather than stale ones.
+                        _listInfo.Clear();
+                    }
                 }
                 // The poll interval is two seconds, and the loop never exits.
                 Thread.Sleep(2000);
@@ -81,7 +89,7 @@ namespace ServiceManager.Extra
         /// </summary>
         public static List<TaskInfo> GetRunningTasks()
         {
-            lock (_listInfo)
+            lock (_listLock)
             {
                 List<TaskInfo> list = new List<TaskInfo>();
                 if (_listInfo != null && _listInfo.Count > 0)

@@ -88,6 +88,7 @@ namespace ServiceManager.UI
             Config.DeleteSetting(setting);
 
             pnlList.Controls.Remove(sender);
+            sender.Dispose();
         }
 
         #endregion

@@ -253,6 +253,7 @@ namespace ServiceManager.UI
 			{
 				this.btnInstall.Enabled = false;
 				this.btnUninstall.Enabled = true;
+				this.btnRestart.Enabled = true;
 				this.txtServerPort.ReadOnly = true;
 				if (serviceController.Status == ServiceControllerStatus.Running)
 				{
@@ -304,27 +305,29 @@ namespace ServiceManager.UI
 			string text =string.Format("select name, pathname from win32_service where name = '{0}'", EscapeWqlString(Config.WinServiceName));
 			string versionFilePath;
 			ManagementObjectCollection managementObjectCollection;
-			ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text);
-			managementObjectCollection = managementObjectSearcher.Get();
-			// Leaving e.Result null makes the completed handler clear the version label instead of
-			// reporting a failure.
-			if (managementObjectCollection == null || managementObjectCollection.Count == 0)
+			using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text))
+			using (managementObjectCollection = managementObjectSearcher.Get())
 			{
-				return ;
+				// Leaving e.Result null makes the completed handler clear the version label instead of
+				// reporting a failure.
+				if (managementObjectCollection == null || managementObjectCollection.Count == 0)
+				{
+					return ;
+				}
+				versionFilePath = string.Empty;
+				// Only the first row is used; a service name is unique, so at most one row is
+				// expected.
+				foreach (ManagementObject managementObject in managementObjectCollection)
+				{
+					versionFilePath = managementObject["pathname"].ToString();
+					break;
+				}
+				// PathName can be quoted when the executable path has spaces; the quotes are removed
+				// so the value can be read as a file path.
+				versionFilePath = versionFilePath.Replace("\"", string.Empty);
+				string fileVersion = UtilSys.GetFileVersion(versionFilePath);
+				e.Result = fileVersion;
 			}
-			versionFilePath = string.Empty;
-			// Only the first row is used; a service name is unique, so at most one row is
-			// expected.
-			foreach (ManagementObject managementObject in managementObjectCollection)
-			{
-				versionFilePath = managementObject["pathname"].ToString();
-				break;
-			}
-			// PathName can be quoted when the executable path has spaces; the quotes are removed
-			// so the value can be read as a file path.
-			versionFilePath = versionFilePath.Replace("\"", string.Empty);
-			string fileVersion = UtilSys.GetFileVersion(versionFilePath);
-			e.Result = fileVersion;
 		}
 
 		/// <summary>

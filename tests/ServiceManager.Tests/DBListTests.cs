@@ -4,8 +4,10 @@ using ServiceManager.Extra;
 using ServiceManager.UI;
 using ServiceManager.UI.UControl;
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Xunit;
@@ -49,6 +51,14 @@ namespace ServiceManager.Tests
                 Assert.Empty(main.Controls.Find("FrmDBSetting", true));
                 UCSettingPanel panel = Assert.Single(Panels(main));
                 Assert.Equal("sql01", Ui.Text(panel, "lblTitle"));
+                // The panel draws its border on the paint event's graphics and leaves it usable.
+                using (Bitmap bitmap = new Bitmap(panel.Width, panel.Height))
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { new PaintEventArgs(graphics, panel.ClientRectangle) });
+                    graphics.DrawLine(Pens.Black, 0, 0, 1, 0);
+                    Assert.Equal(Color.FromArgb(204, 204, 204).ToArgb(), bitmap.GetPixel(1, panel.Height - 1).ToArgb());
+                }
 
                 Ui.Click(panel, "btnModify");
                 FrmDBSetting form = Ui.Find<FrmDBSetting>(main, "FrmDBSetting");

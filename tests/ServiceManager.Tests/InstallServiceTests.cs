@@ -39,6 +39,12 @@ namespace ServiceManager.Tests
                 Assert.Equal("请输入服务端口！", Ui.Text(main, "lblMsg"));
 
                 txtPort.Text = port;
+                // Declining the start leaves 重启 to start the installed service.
+                Assert.Equal(new[] { "是否启动服务？" }, Ui.Answer(DialogResult.No, () => Ui.Click(main, "btnInstall")));
+                Assert.Equal("服务已停止", Ui.Text(main, "lblMsg"));
+                Ui.Click(main, "btnRestart");
+                Assert.Equal("服务正在运行", Ui.Text(main, "lblMsg"));
+                Ui.Click(main, "btnUninstall");
                 Assert.Equal(new[] { "是否启动服务？" }, Ui.Answer(DialogResult.Yes, () => Ui.Click(main, "btnInstall")));
                 Assert.Equal(new[] { "localhost", port }, new[] { Config.ServerAddress, Config.ServerPort });
                 Assert.Equal("服务正在运行", Ui.Text(main, "lblMsg"));

@@ -53,9 +53,14 @@ namespace ServiceManager.Tests
             return Find<Control>(root, name).Text;
         }
 
+        /// <summary>
+        /// Clicks the control as a user can: only while it is enabled.
+        /// </summary>
         public static void Click(Control root, string name)
         {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Control>(root, name), new object[] { EventArgs.Empty });
+            Control control = Find<Control>(root, name);
+            Assert.True(control.Enabled, name + " is disabled");
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
             Application.DoEvents();
         }
 

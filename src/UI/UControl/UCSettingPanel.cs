@@ -115,14 +115,12 @@ namespace ServiceManager.UI.UControl
         {
             base.OnPaint(e);
 
-            using (Graphics g = e.Graphics)
+            Graphics g = e.Graphics;
+            using (Pen pen = new Pen(this._borderColor))
             {
-                using (Pen pen = new Pen(this._borderColor))
-                {
-                    // Coordinates are zero-based, so the bottom border goes at Height - 1. A
-                    // height of 80 draws on row 79.
-                    g.DrawLine(pen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
-                }
+                // Coordinates are zero-based, so the bottom border goes at Height - 1. A
+                // height of 80 draws on row 79.
+                g.DrawLine(pen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
             }
         }
         private void btnModify_Click(object sender, EventArgs e)
