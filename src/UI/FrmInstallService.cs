@@ -65,16 +65,16 @@ namespace ServiceManager.UI
 				return ;
 			}
 			this.btnInstall.Enabled = false;
-			bool flag = false;
-			string text = this.txtServerAddress.Text.Trim();
-			string text2 = this.txtServerPort.Text.Trim();
+			bool installed = false;
+			string serverAddress = this.txtServerAddress.Text.Trim();
+			string serverPort = this.txtServerPort.Text.Trim();
 			try
 			{
 				try
 				{
-					Config.SaveConfig(text, text2);
+					Config.SaveConfig(serverAddress, serverPort);
 					this.InstallService();
-					flag = true;
+					installed = true;
 					ServiceMonitor.Start();
 				}
 				catch (Exception exception)
@@ -90,7 +90,7 @@ namespace ServiceManager.UI
 			}
 			// The start prompt appears only after the config was saved and InstallService
 			// returned, and even when it returned early because the service already existed.
-			if (flag && MessageBox.Show("是否启动服务？", "提示", MessageBoxButtons.YesNo) == DialogResult.Yes)
+			if (installed && MessageBox.Show("是否启动服务？", "提示", MessageBoxButtons.YesNo) == DialogResult.Yes)
 			{
 				this.HandlService(1);
 			}
@@ -113,16 +113,16 @@ namespace ServiceManager.UI
 
 		private bool ValidateInput()
 		{
-			string text = this.txtServerAddress.Text.Trim();
-			if (text.Length == 0)
+			string serverAddress = this.txtServerAddress.Text.Trim();
+			if (serverAddress.Length == 0)
 			{
 				this.lblMsg.Text = "请输入服务地址！";
 				this.txtServerAddress.Focus();
 				this.txtServerAddress.SelectAll();
 				return false;
 			}
-			string text2 = this.txtServerPort.Text.Trim();
-			if (text2.Length == 0)
+			string serverPort = this.txtServerPort.Text.Trim();
+			if (serverPort.Length == 0)
 			{
 				this.lblMsg.Text = "请输入服务端口！";
 				this.txtServerPort.Focus();
@@ -136,7 +136,7 @@ namespace ServiceManager.UI
 		{
 			// SingleOrDefault throws if more than one service matches, though a service name can
 			// match only once.
-			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault<ServiceController>((ServiceController s) => s.ServiceName.Equals(Config.WinServiceName));
+			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault(s => s.ServiceName.Equals(Config.WinServiceName));
 			if (serviceController != null)
 			{
 				this.lblMsg.Text = "同名服务已注册";
@@ -145,29 +145,29 @@ namespace ServiceManager.UI
 			// InstallUtil.exe is looked up in the runtime directory that holds mscorlib, so it
 			// matches the framework this tool runs on.
 			string directoryName = Path.GetDirectoryName(typeof(object).Assembly.Location);
-			string text = Path.Combine(directoryName, "InstallUtil.exe");
-			if(!File.Exists(text))
+			string installUtilPath = Path.Combine(directoryName, "InstallUtil.exe");
+			if(!File.Exists(installUtilPath))
 			{
-				MessageBox.Show(string.Format(".NET Framework环境不完整!\r\n缺少文件:{0}", text), "错误",  MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(string.Format(".NET Framework环境不完整!\r\n缺少文件:{0}", installUtilPath), "错误",  MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				// The whole application exits here, so the caller's catch and finally never run.
 				Environment.Exit(0);
 			}
 			string arguments = string.Format("\"{0}\\{1}\"", Application.StartupPath, "JALVINO.KZ.Host.exe");
-			ProcessStartInfo Stprocess = new ProcessStartInfo();
-			Stprocess.FileName = text;
-			Stprocess.Arguments = arguments;
-			Stprocess.WindowStyle = ProcessWindowStyle.Normal;
-			Stprocess.UseShellExecute = true;
-			Process p = System.Diagnostics.Process.Start(Stprocess);
+			ProcessStartInfo startInfo = new ProcessStartInfo();
+			startInfo.FileName = installUtilPath;
+			startInfo.Arguments = arguments;
+			startInfo.WindowStyle = ProcessWindowStyle.Normal;
+			startInfo.UseShellExecute = true;
+			Process process = Process.Start(startInfo);
 			// Waits at most 10000 ms (10 seconds); if InstallUtil is still running, the code goes
 			// on without knowing whether registration finished.
-			p.WaitForExit(10000);
+			process.WaitForExit(10000);
 			this.GetServiceVersion();
 		}
 
 		private void UninstallService()
 		{
-			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault<ServiceController>((ServiceController s) => s.ServiceName.Equals(Config.WinServiceName));
+			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault(s => s.ServiceName.Equals(Config.WinServiceName));
 			if (serviceController == null)
 			{
 				this.lblMsg.Text = "未找到服务";
@@ -183,7 +183,7 @@ namespace ServiceManager.UI
 		/// </summary>
 		private void HandlService(int state)
 		{
-			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault<ServiceController>((ServiceController s) => s.ServiceName.Equals(Config.WinServiceName));
+			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault(s => s.ServiceName.Equals(Config.WinServiceName));
 			if (serviceController == null)
 			{
 				this.lblMsg.Text = "未找到服务";
@@ -234,8 +234,8 @@ namespace ServiceManager.UI
 
 		private bool CheckWinServiceState()
 		{
-			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault<ServiceController>((ServiceController s) => s.ServiceName.Equals(Config.WinServiceName));
-			bool flag;
+			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault(s => s.ServiceName.Equals(Config.WinServiceName));
+			bool installed;
 			if (serviceController == null)
 			{
 				this.lblMsg.Text = string.Empty;
@@ -247,7 +247,7 @@ namespace ServiceManager.UI
 				// host reads it from the saved config.
 				this.txtServerPort.ReadOnly = false;
 				this.lblMsg.Text = "未安装服务";
-				flag = false;
+				installed = false;
 			}
 			else
 			{
@@ -264,9 +264,9 @@ namespace ServiceManager.UI
 					this.btnStop.Enabled = false;
 					this.lblMsg.Text = "服务已停止";
 				}
-				flag = true;
+				installed = true;
 			}
-			return flag;
+			return installed;
 		}
 
 		private void GetServiceVersion()
@@ -302,11 +302,9 @@ namespace ServiceManager.UI
 
 		private void worker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			string text =string.Format("select name, pathname from win32_service where name = '{0}'", EscapeWqlString(Config.WinServiceName));
-			string versionFilePath;
-			ManagementObjectCollection managementObjectCollection;
-			using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(text))
-			using (managementObjectCollection = managementObjectSearcher.Get())
+			string query = string.Format("select name, pathname from win32_service where name = '{0}'", EscapeWqlString(Config.WinServiceName));
+			using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(query))
+			using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
 			{
 				// Leaving e.Result null makes the completed handler clear the version label instead of
 				// reporting a failure.
@@ -314,7 +312,7 @@ namespace ServiceManager.UI
 				{
 					return ;
 				}
-				versionFilePath = string.Empty;
+				string versionFilePath = string.Empty;
 				// Only the first row is used; a service name is unique, so at most one row is
 				// expected.
 				foreach (ManagementObject managementObject in managementObjectCollection)
@@ -325,8 +323,7 @@ namespace ServiceManager.UI
 				// PathName can be quoted when the executable path has spaces; the quotes are removed
 				// so the value can be read as a file path.
 				versionFilePath = versionFilePath.Replace("\"", string.Empty);
-				string fileVersion = UtilSys.GetFileVersion(versionFilePath);
-				e.Result = fileVersion;
+				e.Result = UtilSys.GetFileVersion(versionFilePath);
 			}
 		}
 
