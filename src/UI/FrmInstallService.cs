@@ -92,23 +92,23 @@ namespace ServiceManager.UI
 			// returned, and even when it returned early because the service already existed.
 			if (installed && MessageBox.Show("是否启动服务？", "提示", MessageBoxButtons.YesNo) == DialogResult.Yes)
 			{
-				this.HandlService(1);
+				this.HandleService(1);
 			}
 		}
 
 		private void btnUninstall_Click(object sender, EventArgs e)
 		{
-			this.HandlService(3);
+			this.HandleService(3);
 		}
 
 		private void btnRestart_Click(object sender, EventArgs e)
 		{
-			this.HandlService(2);
+			this.HandleService(2);
 		}
 
 		private void btnStop_Click(object sender, EventArgs e)
 		{
-			this.HandlService(0);
+			this.HandleService(0);
 		}
 
 		private bool ValidateInput()
@@ -181,7 +181,7 @@ namespace ServiceManager.UI
 		/// state is 0 to stop, 1 to start, 2 to restart and 3 to uninstall; any other value only
 		/// refreshes the UI.
 		/// </summary>
-		private void HandlService(int state)
+		private void HandleService(int state)
 		{
 			ServiceController serviceController = ServiceController.GetServices().SingleOrDefault(s => s.ServiceName.Equals(Config.WinServiceName));
 			if (serviceController == null)
@@ -327,10 +327,6 @@ namespace ServiceManager.UI
 			}
 		}
 
-		/// <summary>
-		/// Backslashes are doubled before quotes are escaped; reversing the order would double the
-		/// backslash added in front of each quote and break the WQL literal.
-		/// </summary>
 		private static string QuoteServiceName(string name)
 		{
 			// Embedded double quotes are stripped, not escaped, so the name always forms exactly
@@ -338,6 +334,10 @@ namespace ServiceManager.UI
 			return "\"" + (name ?? string.Empty).Replace("\"", string.Empty) + "\"";
 		}
 
+		/// <summary>
+		/// Backslashes are doubled before quotes are escaped; reversing the order would double the
+		/// backslash added in front of each quote and break the WQL literal.
+		/// </summary>
 		private static string EscapeWqlString(string value)
 		{
 			return (value ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
