@@ -41,11 +41,11 @@ namespace ServiceManager.UI
         /// Returns whether the service accepted the command. When it refuses, the service's message
         /// has already been shown.
         /// </summary>
-        private bool pnl_SwitchClick(UCSettingPanel sender, bool switchNo)
+        private bool pnl_SwitchClick(UCSettingPanel sender, bool switchOn)
         {
             DBSetting setting = sender.Tag as DBSetting;
             ServiceMessage cmdResult = null;
-            if (switchNo)
+            if (switchOn)
             {
                 cmdResult = _context.LocalService.StartTask(setting);
             }
@@ -108,10 +108,10 @@ namespace ServiceManager.UI
         /// Add mode just appends a panel, with its switch off. Edit mode finds the panel by Id,
         /// refreshes its text, and pushes the setting to the service only while its switch is on.
         /// </summary>
-        private void frmSetting_Confirm(DBSetting setting, bool isAddModel)
+        private void frmSetting_Confirm(DBSetting setting, bool isAddMode)
         {
             //新增模式
-            if (isAddModel)
+            if (isAddMode)
             {
                 AddPanel(setting);
                 return;
@@ -123,8 +123,8 @@ namespace ServiceManager.UI
                 UCSettingPanel pnlSetting = ctrl as UCSettingPanel;
                 if (pnlSetting != null)
                 {
-                    var dt = pnlSetting.Tag as DBSetting;
-                    if (dt.Id == setting.Id)
+                    var panelSetting = pnlSetting.Tag as DBSetting;
+                    if (panelSetting.Id == setting.Id)
                     {
                         panel = pnlSetting;
                         break;

@@ -61,19 +61,19 @@ namespace ServiceManager.UI
             {
                 return;
             }
-            bool isAddModel = _setting == null;
-            DBSetting setting = isAddModel ? new DBSetting { Id = Guid.NewGuid().ToString("N") } : _setting;
+            bool isAddMode = _setting == null;
+            DBSetting setting = isAddMode ? new DBSetting { Id = Guid.NewGuid().ToString("N") } : _setting;
             setting.DBServer = txtDBServer.Text.Trim();
             setting.DBName = txtDBName.Text.Trim();
             ucSetting.Save(setting);
-            if (isAddModel)
+            if (isAddMode)
             {
                 Config.DBList.Add(setting);
             }
             Config.Save();
             if (Confirm != null)
             {
-                Confirm(setting, isAddModel);
+                Confirm(setting, isAddMode);
             }
             this.Close();
         }
